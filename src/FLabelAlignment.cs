@@ -1,0 +1,11 @@
+/*
+ * Alignment choices for a label button's text, including a custom option.
+ */
+using UnityEngine;
+
+public enum FLabelAlignment {
+	Center,
+	Left,
+	Right,
+	Custom
+}

@@ -1,0 +1,10 @@
+/*
+ * Plain value holder for a stage's position, rotation and local scale.
+ */
+using UnityEngine;
+
+public struct FStageTransform {
+	public Vector3 position;
+	public Quaternion rotation;
+	public Vector3 localScale;
+}

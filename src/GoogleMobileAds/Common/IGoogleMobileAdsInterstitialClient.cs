@@ -1,0 +1,21 @@
+/*
+ * Full-screen ad client operations: create for an ad unit, load a request, check loading finished,
+ * show, destroy.
+ */
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds.Common
+{
+    internal interface IGoogleMobileAdsInterstitialClient
+    {
+        void CreateInterstitialAd(string adUnitId);
+
+        void LoadAd(AdRequest request);
+
+        bool IsLoaded();
+
+        void ShowInterstitial();
+
+        void DestroyInterstitial();
+    }
+}

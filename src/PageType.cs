@@ -1,0 +1,9 @@
+/*
+ * Page kinds that can be chosen, starting with a None value.
+ */
+using UnityEngine;
+
+public enum PageType {
+	None,
+	GamePage,
+}
