@@ -1062,6 +1062,7 @@ public class GamePage : Page
 				
 				if(updateCPS) {
 					_cps += buildingItem.Quantity * amount;
+					PlayerPrefs.SetFloat("CPS", _cps);
 					
 					SaveState(true);
 				}
@@ -1464,6 +1465,7 @@ public class GamePage : Page
 				cursorItem.CPS = cursorItem.CPS + amount;
 				
 				_cps += amount;
+				PlayerPrefs.SetFloat("CPS", _cps);
 				
 				SaveState(true);
 			}

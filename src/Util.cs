@@ -13,7 +13,7 @@ public class Util {
 	}
 	public static string FormatNumber(double floatValue, int decimalPlaces = 0) {
 		bool isNegative = floatValue < 0;
-		double num = Math.Floor(Math.Abs(floatValue));
+		double num = Math.Floor(Math.Abs(floatValue < 1000000 && decimalPlaces > 0 ? Math.Round(floatValue, 1) : floatValue));
 
 		string decimalString = string.Empty;
 		if (floatValue < 1000000 && decimalPlaces > 0) {

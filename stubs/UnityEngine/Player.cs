@@ -283,7 +283,7 @@ namespace UnityEngine {
 				x1 = Math.Max (x1, p.x);
 				y1 = Math.Max (y1, p.y);
 			}
-			if (x1 < view.xMin || x0 > view.xMax || y1 < view.yMin || y0 > view.yMax) {
+			if (x1 <= view.xMin || x0 >= view.xMax || y1 <= view.yMin || y0 >= view.yMax) {
 				return null;
 			}
 			ScreenEntry entry = new ScreenEntry ();
