@@ -31,6 +31,7 @@ public class JobTests {
 		Play.Start ();
 		Play.Do ("tap 160 240");
 
+		Play.Do ("drag 160 240 10 470");
 		Assert.Equal ("1", Play.Count);
 		Assert.Contains ("sound: Click", Play.Output.ToString ());
 		float startY = Play.At ("label \"+1\"").y;
@@ -109,8 +110,9 @@ public class JobTests {
 
 		Play.Do ("tap 294 398", "wait 0.5");
 		Assert.DoesNotContain ("Purchase Upgrade?", Play.Screen);
-		Play.Do ("tap 30 200", "wait 0.5", "tap 20 470", "wait 0.5");
+		Play.Do ("tap 30 200", "wait 0.5", "tap 160 140", "wait 0.5");
 		Assert.DoesNotContain ("Purchase Upgrade?", Play.Screen);
+		Assert.Equal ("1", Play.Saved ("StoreItem1"));
 
 		Play.Do ("tap 30 200", "wait 0.5", "tap 276 268", "wait 0.5");
 		Assert.DoesNotContain ("Purchase Upgrade?", Play.Screen);
@@ -284,5 +286,9 @@ public class JobTests {
 		Assert.True (distance (tapped) < distance (pointer) - 2);
 		Play.Do ("wait 1");
 		Assert.True (fallenCookies () > cookies);
+		Play.Do ("wait 30");
+		sunburst = Play.Screen.Split ("sprite SunBurst") [1].Split ('\n') [0];
+		Play.Do ("wait 0.25");
+		Assert.DoesNotContain (sunburst, Play.Screen);
 	}
 }

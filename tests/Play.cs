@@ -11,7 +11,7 @@ using UnityEngine;
 
 static class Play {
 	public static StringWriter Output;
-	static string _savePath;
+	public static string SavePath;
 	static int _width, _height;
 	static float _dpi;
 
@@ -21,8 +21,8 @@ static class Play {
 	}
 
 	public static void StartOn (int width, int height, float dpi, params string[] save) {
-		_savePath = Path.GetTempFileName ();
-		File.WriteAllLines (_savePath, save);
+		SavePath = Path.GetTempFileName ();
+		File.WriteAllLines (SavePath, save);
 		_width = width;
 		_height = height;
 		_dpi = dpi;
@@ -33,7 +33,7 @@ static class Play {
 	public static void Restart () {
 		Output = new StringWriter ();
 		Console.SetOut (Output);
-		Player.Start (_width, _height, _dpi, _savePath);
+		Player.Start (_width, _height, _dpi, SavePath);
 	}
 
 	public static void Do (params string[] commands) {
@@ -69,7 +69,7 @@ static class Play {
 	}
 
 	public static string Saved (string key) {
-		string line = File.ReadAllLines (_savePath).FirstOrDefault (l => l.StartsWith (key + "="));
+		string line = File.ReadAllLines (SavePath).FirstOrDefault (l => l.StartsWith (key + "="));
 		return line == null ? null : line.Substring (key.Length + 1);
 	}
 
