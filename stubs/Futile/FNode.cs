@@ -222,7 +222,6 @@ public class FSprite : FNode {
 }
 
 public struct FLetterQuad {
-	public char letter;
 	public Rect rect;
 }
 
@@ -275,7 +274,6 @@ public class FLabel : FNode {
 			_lines [i].letterCount = lineTexts [i].Length;
 			_lines [i].quads = new FLetterQuad[lineTexts [i].Length];
 			for (int j = 0; j < lineTexts [i].Length; j++) {
-				_lines [i].quads [j].letter = lineTexts [i] [j];
 				_lines [i].quads [j].rect = new Rect (letterX, lineY, _font.GetAdvance (lineTexts [i] [j]), _font.lineHeight);
 				letterX += _lines [i].quads [j].rect.width;
 			}

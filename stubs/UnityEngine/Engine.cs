@@ -65,9 +65,7 @@ namespace UnityEngine {
 
 	public enum CameraClearFlags {
 		Skybox,
-		SolidColor,
-		Depth,
-		Nothing
+		Depth
 	}
 
 	public class Camera : Behaviour {
@@ -139,7 +137,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float deltaTime { get; internal set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float time { get; internal set; }
 	}
 
 	public enum KeyCode {
@@ -149,7 +146,6 @@ namespace UnityEngine {
 	public enum TouchPhase {
 		Began,
 		Moved,
-		Stationary,
 		Ended,
 		Canceled
 	}

@@ -125,7 +125,6 @@ namespace UnityEngine {
 		public const float Deg2Rad = (float)Math.PI / 180f;
 
 		public static float Min (float a, float b) { return a < b ? a : b; }
-		public static float Max (float a, float b) { return a > b ? a : b; }
 	}
 
 	public static class Random {

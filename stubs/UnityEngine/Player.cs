@@ -48,7 +48,6 @@ namespace UnityEngine {
 			Screen.width = width;
 			Screen.height = height;
 			Screen.dpi = dpi;
-			Time.time = 0;
 			Input.frameTouches = new Touch[0];
 			Input.keyUp = null;
 			Application.quitRequested = false;
@@ -163,7 +162,6 @@ namespace UnityEngine {
 				return;
 			}
 			Time.deltaTime = kFrameStep;
-			Time.time += kFrameStep;
 			List<Component> components = Components ();
 			foreach (Component component in components) {
 				if (!component.started) {
