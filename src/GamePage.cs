@@ -515,7 +515,7 @@ public class GamePage : Page
 			}
 
 			BuildingItem item = new BuildingItem(listWidth, listHeight, buildingImages[i], 
-				buildingFriendlyNames[i], string.Format("StoreItem{0}", i + 1), buildingCps[i] * _cpsMultiplier,
+				buildingFriendlyNames[i], string.Format("StoreItem{0}", i + 1), buildingCps[i],
 				buildingCosts[i], i + 1);
 			_buildingScrollList.AddItem(item);
 			
@@ -905,7 +905,6 @@ public class GamePage : Page
 			//closed app
 			if(buildingId == 0) {
 				if(updateCPS) {
-					bool updateBuildings = false;
 					float amount = 0;
 					switch(upgradeId) {
 						case 1:
@@ -913,13 +912,11 @@ public class GamePage : Page
 							amount = 0.05f;
 							_cpsMultiplier += amount;
 							PlayerPrefs.SetFloat("CPSMultiplier", _cpsMultiplier);
-							updateBuildings = true;
 							break;
 						case 3:
 							amount = 0.1f;
 							_cpsMultiplier += amount;
 							PlayerPrefs.SetFloat("CPSMultiplier", _cpsMultiplier);
-							updateBuildings = true;
 							break;
 						case 4:
 						case 5:
@@ -934,13 +931,6 @@ public class GamePage : Page
 					}
 					
 					PlayerPrefs.Save();
-					
-					if(updateBuildings) {
-						for(int i = 0; i < _buildingScrollList.Items.Count; i++) {
-							BuildingItem buildingItem = (BuildingItem)_buildingScrollList.Items[i];
-							buildingItem.CPS += buildingItem.CPS * amount;
-						}
-					}
 				}
 			}
 			else {				
@@ -1072,7 +1062,7 @@ public class GamePage : Page
 	
 	void PurchaseUpgrade_HandleSignalRelease (FButton button)
 	{
-		if(_cookieCount >= _currentUpgradeItem.Cost) {
+		if(_currentUpgradeItem != null && _cookieCount >= _currentUpgradeItem.Cost) {
 			_cookieCount -= _currentUpgradeItem.Cost;
 			_cookieCountLabel.text = Util.FormatNumber(_cookieCount, 0);
 
@@ -1118,7 +1108,7 @@ public class GamePage : Page
 	
 	void CloseConfirmDialog ()
 	{
-		if(_confirmationDialog != null) {
+		if(_confirmationDialog != null && _currentUpgradeItem != null) {
 			float dialogEndHeight = Futile.screen.height + Futile.screen.width * 0.95f / 2;
 			
 			//animate confirmation dialog
@@ -1464,7 +1454,7 @@ public class GamePage : Page
 				
 				cursorItem.CPS = cursorItem.CPS + amount;
 				
-				_cps += amount;
+				_cps += cursorItem.Quantity * amount;
 				PlayerPrefs.SetFloat("CPS", _cps);
 				
 				SaveState(true);

@@ -88,6 +88,7 @@ public class FScrollList : FScrollContainer {
 
 		contentContainer.RemoveChild(item);
 		_items.Remove(item);
+		item.onItemClick -= Item_HandleSignalRelease;
 
 		if (_type == FScrollListType.Horizontal) {
 			_contentWidth -= _itemSize;
@@ -109,6 +110,23 @@ public class FScrollList : FScrollContainer {
 
 			if (_contentContainer.x > 0) {
 				_contentContainer.x = 0;
+			}
+		} else {
+			_contentHeight -= _itemSize;
+
+			for (int i = itemIndex; i < _items.Count; i++) {
+				_items[i].y = position.y;
+
+				position.y -= _itemSize;
+			}
+
+			// Content y stays within [0, _contentHeight - _height], as a drag clamps it.
+			if (_contentContainer.y > _contentHeight - _height) {
+				_contentContainer.y = _contentHeight - _height;
+			}
+
+			if (_contentContainer.y < 0) {
+				_contentContainer.y = 0;
 			}
 		}
 	}

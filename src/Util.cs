@@ -1,9 +1,10 @@
 /*
- * Formats a number for display. Below a million, the whole part gets comma grouping, plus one
+ * Formats a number for display. Below a million in magnitude, the whole part gets comma grouping, plus one
  * rounded decimal digit when decimal places are asked for. Larger values are divided by thousands
  * and given a word suffix up to decillion.
  */
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -13,13 +14,13 @@ public class Util {
 	}
 	public static string FormatNumber(double floatValue, int decimalPlaces = 0) {
 		bool isNegative = floatValue < 0;
-		double num = Math.Floor(Math.Abs(floatValue < 1000000 && decimalPlaces > 0 ? Math.Round(floatValue, 1) : floatValue));
+		double num = Math.Floor(Math.Abs(Math.Abs(floatValue) < 1000000 && decimalPlaces > 0 ? Math.Round(floatValue, 1) : floatValue));
 
 		string decimalString = string.Empty;
-		if (floatValue < 1000000 && decimalPlaces > 0) {
-			string value = Math.Round(floatValue, 1).ToString();
+		if (Math.Abs(floatValue) < 1000000 && decimalPlaces > 0) {
+			string value = Math.Round(floatValue, 1).ToString(CultureInfo.InvariantCulture);
 			if (value.Contains(".")) {
-				decimalString = "." + Math.Round(floatValue, 1).ToString().Split(".".ToCharArray())[1];
+				decimalString = "." + Math.Round(floatValue, 1).ToString(CultureInfo.InvariantCulture).Split(".".ToCharArray())[1];
 			}
 			else
 			{
@@ -48,9 +49,9 @@ public class Util {
 				return "Infinity";
 			}
 			output = chars[index];
-			number = (Math.Round(num * 1000.0d) / 1000.0d).ToString("##0.###");
+			number = (Math.Round(num * 1000.0d) / 1000.0d).ToString("##0.###", CultureInfo.InvariantCulture);
 		} else {
-			number = (Math.Round(num * 1000.0d) / 1000.0d).ToString("#,##0");
+			number = (Math.Round(num * 1000.0d) / 1000.0d).ToString("#,##0", CultureInfo.InvariantCulture);
 		}
 		return (isNegative ? "-" : string.Empty) + number + decimalString + output;
 	}

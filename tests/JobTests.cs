@@ -3,6 +3,7 @@
 // the ad band), the open store's building rows at 160,140 and 160,80 and its upgrades at y 200.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,12 @@ public class JobTests {
 		Assert.Contains ("label \"per second: 0.1\"", Play.Screen);
 		Assert.Contains ("label \"1\" at 302,140", Play.Stage ("Scroll Layer"));
 		Assert.Contains ("sprite Pointer", Play.Screen);
+
+		// A building adds its own output; the multiplier, saved or just bought, applies once, to the sum.
+		Play.Start ("Cookies=100000100", "CPSMultiplier=1.5", "StoreItem0Upgrade2Purchased=1", "StoreItem0Upgrade4Purchased=1",
+			"StoreItem0Upgrade5Purchased=1", "StoreItem0Upgrade6Purchased=1", "StoreItem0Upgrade7Purchased=1");
+		Play.Do ("tap 288 66", "wait 0.5", "tap 30 200", "wait 0.5", "tap 276 268", "wait 0.5", "tap 160 140", "wait 0.1");
+		Assert.Equal ("0.1", Play.Saved ("CPS"));
 	}
 
 	[Fact]
@@ -108,13 +115,13 @@ public class JobTests {
 		Assert.Contains ("label \"Taps gains +1 cookie per tap.", dialog);
 		Assert.Contains ("label \"100\"", dialog);
 
-		Play.Do ("tap 294 398", "wait 0.5");
+		Play.Do ("tap 294 398", "tap 160 140", "wait 0.5");
 		Assert.DoesNotContain ("Purchase Upgrade?", Play.Screen);
 		Play.Do ("tap 30 200", "wait 0.5", "tap 160 140", "wait 0.5");
 		Assert.DoesNotContain ("Purchase Upgrade?", Play.Screen);
 		Assert.Equal ("1", Play.Saved ("StoreItem1"));
 
-		Play.Do ("tap 30 200", "wait 0.5", "tap 276 268", "wait 0.5");
+		Play.Do ("tap 30 200", "wait 0.5", "tap 276 268", "tap 276 310", "wait 0.5");
 		Assert.DoesNotContain ("Purchase Upgrade?", Play.Screen);
 		Assert.Equal ("50", Play.Count);
 		Assert.Equal ("1", Play.Saved ("StoreItem1Upgrade1Purchased"));
@@ -264,6 +271,15 @@ public class JobTests {
 		Assert.Equal ("1.235 million", Play.Count);
 		Play.Do ("back");
 		Assert.Contains ("label \"Leaving so soon? The ovens\\nwill miss you.\\n\"", Play.Stage ("Modal Layer"));
+
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+		try {
+			Play.Start ("CPS=1234.5", "CPSMultiplier=1");
+			Assert.Contains ("label \"per second: 1,234.5\"", Play.Screen);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

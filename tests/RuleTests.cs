@@ -33,6 +33,10 @@ public class RuleTests {
 		for (int i = 0; i < 3; i++) column.AddItem (new FScrollListItem ());
 		Assert.Equal (new[] { 50f, -50f, -150f }, Array.ConvertAll (column.Items.ToArray (), item => item.y));
 		Assert.All (column.Items, item => Assert.Equal (150f, item.x));
+		column.contentContainer.y = 100;
+		column.RemoveItem (column.Items [0]);
+		Assert.Equal (new[] { 50f, -50f }, Array.ConvertAll (column.Items.ToArray (), item => item.y));
+		Assert.Equal (0f, column.contentContainer.y);
 
 		FScrollList row = new FScrollList (FScrollListType.Horizontal, 100, 100, 100);
 		FScrollListItem[] items = { new FScrollListItem (), new FScrollListItem (), new FScrollListItem () };
