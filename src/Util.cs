@@ -1,7 +1,7 @@
 /*
- * Formats a number for display. Below a million in magnitude, the whole part gets comma grouping, plus one
- * rounded decimal digit when decimal places are asked for. Larger values are divided by thousands
- * and given a word suffix up to decillion.
+ * Formats a number for display. Below a million in magnitude, the whole part gets comma grouping,
+ * plus one rounded decimal digit when decimal places are asked for. Larger values are divided by
+ * thousands and given a word suffix up to decillion.
  */
 using System;
 using System.Globalization;
@@ -14,10 +14,12 @@ public class Util {
 	}
 	public static string FormatNumber(double floatValue, int decimalPlaces = 0) {
 		bool isNegative = floatValue < 0;
-		double num = Math.Floor(Math.Abs(Math.Abs(floatValue) < 1000000 && decimalPlaces > 0 ? Math.Round(floatValue, 1) : floatValue));
+		double num = Math.Floor(Math.Abs(floatValue));
 
 		string decimalString = string.Empty;
 		if (Math.Abs(floatValue) < 1000000 && decimalPlaces > 0) {
+			// The whole part comes from the same rounded value as the decimal digit, so 2.96 gives 3.0.
+			num = Math.Floor(Math.Abs(Math.Round(floatValue, 1)));
 			string value = Math.Round(floatValue, 1).ToString(CultureInfo.InvariantCulture);
 			if (value.Contains(".")) {
 				decimalString = "." + Math.Round(floatValue, 1).ToString(CultureInfo.InvariantCulture).Split(".".ToCharArray())[1];
