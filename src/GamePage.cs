@@ -892,7 +892,7 @@ public class GamePage : Page
 		_confirmationDialog.AddChild(purchaseButton);
 		
 		//animate
-		_confirmationDialog.y = Futile.screen.height + dialogWidth / 2;;
+		_confirmationDialog.y = Futile.screen.height + dialogWidth / 2;
 		Go.to(_confirmationDialog, 0.35f, new TweenConfig().floatProp("y", 
 			Futile.screen.halfHeight + dialogWidth / 2 / 2));
 	}
@@ -1090,9 +1090,9 @@ public class GamePage : Page
 				float tempStoreTextHeight = _storeBackground.y - _upgradeScrollList.GetHeight();
 				
 				//animate store button and background
-				Go.to((System.Object)_storeButtonContainer, kStoreToggleDuration / 2, new TweenConfig().floatProp("y", 
+				Go.to(_storeButtonContainer, kStoreToggleDuration / 2, new TweenConfig().floatProp("y", 
 					tempStoreButtonHeight));
-				Go.to((System.Object)_storeBackground, kStoreToggleDuration / 2, new TweenConfig().floatProp("y", 
+				Go.to(_storeBackground, kStoreToggleDuration / 2, new TweenConfig().floatProp("y", 
 					tempStoreTextHeight));
 			}
 				
@@ -1722,13 +1722,13 @@ public class GamePage : Page
 		
 		//animated by default, disable for init of some screens
 		if(animated) {
-			Go.to((System.Object)_buildingScrollList, kStoreToggleDuration, new TweenConfig().floatProp("y", 
+			Go.to(_buildingScrollList, kStoreToggleDuration, new TweenConfig().floatProp("y", 
 				tempScrollListHeight));
-			Go.to((System.Object)_upgradeScrollList, kStoreToggleDuration, new TweenConfig().floatProp("y", 
+			Go.to(_upgradeScrollList, kStoreToggleDuration, new TweenConfig().floatProp("y", 
 				tempUScrollListHeight));
-			Go.to((System.Object)_storeButtonContainer, kStoreToggleDuration, new TweenConfig().floatProp("y", 
+			Go.to(_storeButtonContainer, kStoreToggleDuration, new TweenConfig().floatProp("y", 
 				tempStoreButtonHeight));
-			Go.to((System.Object)_storeBackground, kStoreToggleDuration, new TweenConfig().floatProp("y", 
+			Go.to(_storeBackground, kStoreToggleDuration, new TweenConfig().floatProp("y", 
 				tempStoreTextHeight));
 		}
 		else {
@@ -1985,7 +1985,7 @@ public class GamePage : Page
 					}
 					
 					//animate
-					_offlineDialog.y = Futile.screen.height + dialogWidth / 2;;
+					_offlineDialog.y = Futile.screen.height + dialogWidth / 2;
 					Go.to(_offlineDialog, 0.35f, new TweenConfig().floatProp("y", 
 						Futile.screen.halfHeight + dialogWidth / 2 / 2));
 				}
