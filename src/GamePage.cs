@@ -653,11 +653,11 @@ public class GamePage : Page
 			}
 		}
 		
-		float[] upgradeCosts2 = new float[]{ 100000000, 1000000000, 100000000000, //extra upgrades
+		float[] extraUpgradeCosts = new float[]{ 100000000, 1000000000, 100000000000, //extra upgrades
 										     100000, 2000000, 100000000, 1000000000 
 		};
 		
-		string[] upgradeText2 = new string[]{ "_UCOOKIE_ production multiplier +5%.", "_UCOOKIE_ production multiplier +5%.", 
+		string[] extraUpgradeText = new string[]{ "_UCOOKIE_ production multiplier +5%.", "_UCOOKIE_ production multiplier +5%.", 
 											  "_UCOOKIE_ production multiplier +10%.",
 			
 											  "Earn _COOKIE_ when the app is closed (5% of your total _CPS_).",
@@ -668,7 +668,7 @@ public class GamePage : Page
 		
 		//extra upgrades
 		//Index 1: 45 - 51
-		for(int i = 0; i < upgradeCosts2.Length; i++) {
+		for(int i = 0; i < extraUpgradeCosts.Length; i++) {
 		
 			int upgradeIndex = 45 + i; //45
 			
@@ -694,8 +694,8 @@ public class GamePage : Page
 				if(!found) {
 					UpgradeItem item = new UpgradeItem(tempSprite.height, tempSprite.height, string.Format("Upgrade{0}", upgradeIndex), 
 						upgradeIndex, 
-						upgradeText2[i].Replace("_COOKIE_", GameConfig.kTypeSingular).Replace("_UCOOKIE_", GameConfig.kTypeSingularUppercase).Replace("_CPS_", GameConfig.kCPS),
-						upgradeCosts2[i], upgradePurchasedId, -1, i);
+						extraUpgradeText[i].Replace("_COOKIE_", GameConfig.kTypeSingular).Replace("_UCOOKIE_", GameConfig.kTypeSingularUppercase).Replace("_CPS_", GameConfig.kCPS),
+						extraUpgradeCosts[i], upgradePurchasedId, -1, i);
 					_upgradeScrollList.AddItem(item);
 					
 					if(_cookieCount >= item.Cost) {
@@ -1252,15 +1252,15 @@ public class GamePage : Page
 			"App10" };
 		
 		for(int i = 0; i < appImages.Length; i++) {
-			FButton appButton2 = new FButton(appImages[i]);
-			appButton2.data = i;
-			appButton2.x = iconX;
-			appButton2.y = iconY;
-			appButton2.SignalRelease += AppButton_HandleSignalRelease;
-			_moreApps.AddChild(appButton2);
+			FButton appButton = new FButton(appImages[i]);
+			appButton.data = i;
+			appButton.x = iconX;
+			appButton.y = iconY;
+			appButton.SignalRelease += AppButton_HandleSignalRelease;
+			_moreApps.AddChild(appButton);
 			
 			if((i + 1) % 5 == 0) {
-				iconY -= appButton2.sprite.height * 1.1f;
+				iconY -= appButton.sprite.height * 1.1f;
 				iconX = startIconX;
 			}
 			else {
