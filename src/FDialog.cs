@@ -59,37 +59,37 @@ public class FDialog : FContainer
 
 		if (!string.IsNullOrEmpty (cancelButtonText)) {
 
-			FButton yes = new FButton ("BlankRectangleButton"); //To yes
-			yes.x = Futile.screen.halfWidth - yes.sprite.width;
+			FButton no = new FButton ("BlankRectangleButton");
+			no.x = Futile.screen.halfWidth - no.sprite.width;
 			// The y is measured from the screen bottom (band height fraction plus a quarter button
 			// height), not from the band itself.
-			yes.y = Futile.screen.height * GameConfig.kDialogHeight + yes.sprite.height / 4;
-			AddChild (yes);
-			yes.SignalRelease += HandleQuitNoButtonClick;
+			no.y = Futile.screen.height * GameConfig.kDialogHeight + no.sprite.height / 4;
+			AddChild (no);
+			no.SignalRelease += HandleQuitNoButtonClick;
 
-			FLabel labelYes = new FLabel (GameConfig.kFontName, cancelButtonText);
-			labelYes.scale = 0.8f;
-			yes.AddChild (labelYes);
+			FLabel labelNo = new FLabel (GameConfig.kFontName, cancelButtonText);
+			labelNo.scale = 0.8f;
+			no.AddChild (labelNo);
 		}
 
 		if (!string.IsNullOrEmpty (okButtonText)) {
 
-			FButton no = new FButton ("BlankRectangleButton"); //To no
+			FButton yes = new FButton ("BlankRectangleButton");
 			// With no cancel button the confirm button is centred; otherwise it sits one button
 			// width right of centre, mirroring the cancel button on the left.
 			if (string.IsNullOrEmpty (cancelButtonText)) {
-				no.x = Futile.screen.halfWidth;
+				yes.x = Futile.screen.halfWidth;
 
 			} else {
-				no.x = Futile.screen.halfWidth + no.sprite.width;
+				yes.x = Futile.screen.halfWidth + yes.sprite.width;
 			}
-			no.y = Futile.screen.height * GameConfig.kDialogHeight + no.sprite.height / 4;
-			AddChild (no);
-			no.SignalRelease += HandleQuitYesButtonClick;
+			yes.y = Futile.screen.height * GameConfig.kDialogHeight + yes.sprite.height / 4;
+			AddChild (yes);
+			yes.SignalRelease += HandleQuitYesButtonClick;
 
-			FLabel labelNo = new FLabel (GameConfig.kFontName, okButtonText);
-			labelNo.scale = 0.8f;
-			no.AddChild (labelNo);
+			FLabel labelYes = new FLabel (GameConfig.kFontName, okButtonText);
+			labelYes.scale = 0.8f;
+			yes.AddChild (labelYes);
 		}
 	}
 
