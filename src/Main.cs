@@ -24,10 +24,8 @@ public class Main : MonoBehaviour
 
     void OnGUI()
     {
-        bool enabled = true;
-
         if (_currentPage != null)
-            _currentPage.Enabled(enabled);
+            _currentPage.Enabled(true);
     }
 
 
@@ -307,7 +305,7 @@ public class Main : MonoBehaviour
     {
         if(pauseStatus)
         {
-            PlayerPrefs.SetString("LastClosedTime", DateTime.Now.Ticks.ToString());
+            PlayerPrefs.SetString(GameConfig.kLastClosedApp, DateTime.Now.Ticks.ToString());
             PlayerPrefs.Save();
         }
         else if(_currentPage is GamePage)
